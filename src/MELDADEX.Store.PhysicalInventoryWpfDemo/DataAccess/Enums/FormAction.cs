@@ -1,0 +1,9 @@
+namespace MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums
+{
+    public enum FormAction
+    {
+        New,
+        Copy,
+        Edit
+    }
+}

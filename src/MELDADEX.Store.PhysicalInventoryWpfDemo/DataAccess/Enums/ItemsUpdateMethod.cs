@@ -1,0 +1,8 @@
+namespace MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums
+{
+    public enum ItemsUpdateMethod : byte
+    {
+        UpdateMatchingItemsOnly,
+        UpdateMatchingItemsAndAddNewItems
+    }
+}

@@ -1,0 +1,9 @@
+namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Enums
+{
+    public enum PhysicalInventoryStatus : byte
+    {
+        Open, 
+        Calculated, 
+        Closed
+    }
+}

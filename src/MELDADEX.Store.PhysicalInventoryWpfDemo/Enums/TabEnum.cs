@@ -1,0 +1,9 @@
+namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Enums
+{
+    public enum TabEnum
+    {
+        Home,
+        Counted,
+        Calculated
+    }
+}

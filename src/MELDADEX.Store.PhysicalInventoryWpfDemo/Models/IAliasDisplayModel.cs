@@ -1,0 +1,10 @@
+using MELDADEX.Store.Core.EntityFramework.Models;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
+
+namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
+{
+    public interface IAliasDisplayModel : ICacheableModel
+    {
+        AliasModel Alias { get; set; }
+    }
+}

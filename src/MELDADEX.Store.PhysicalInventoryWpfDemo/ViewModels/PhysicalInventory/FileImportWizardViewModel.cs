@@ -82,7 +82,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
           case WizardPage.PreviewResultWizardPage:
             this.UpdateEntryCount();
             break;
-          case WizardPage.SelectFileWizardPage:
+          case WizardPage.ImportFileWizardPage:
           default:
             break;
         }

@@ -61,7 +61,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.Ribbon
             {
                 selectedTabIndex = value;
                 TabEnum selectedTabName = (TabEnum)selectedTabIndex;
-                if (selectedTabName == TabEnum.PhysicalInventoryForm && this.SheetTabViewModel.SelectedTabItem != this.SheetTabViewModel.TabItemCollection[0])
+                if (selectedTabName == TabEnum.Home && this.SheetTabViewModel.SelectedTabItem != this.SheetTabViewModel.TabItemCollection[0])
                 {
                     this.SheetTabViewModel.SelectedTabItem = this.SheetTabViewModel.TabItemCollection[0];
                 }

@@ -1,4 +1,4 @@
-using RetailHero.POS.Core.Shared.BaseClasses;
+using SelneRia.POS.Core.Shared.BaseClasses;
 using System.Collections.Generic;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base

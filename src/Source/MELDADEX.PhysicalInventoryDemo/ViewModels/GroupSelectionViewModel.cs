@@ -7,7 +7,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
     using System.Data;
     using System.Linq;
     using System.Windows.Input;
-    using RetailHero.POS.Core.Shared.Commands;
+    using SelneRia.POS.Core.Shared.Commands;
     using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
     using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
     using Models;

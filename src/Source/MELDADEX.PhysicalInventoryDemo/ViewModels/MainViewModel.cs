@@ -3,7 +3,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
     using System;
     using System.ComponentModel;
     using System.Windows;
-    using RetailHero.POS.Core.Shared.BaseClasses;
+    using SelneRia.POS.Core.Shared.BaseClasses;
     using Ribbon;
 
     public class MainViewModel : BaseViewModel, IMainViewModel

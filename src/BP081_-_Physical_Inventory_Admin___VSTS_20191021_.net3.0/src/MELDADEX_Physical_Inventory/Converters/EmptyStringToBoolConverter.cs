@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 
-using RetailHero.POS.Core.Shared.Service.Logging;
+using SelneRia.POS.Core.Shared.Service.Logging;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Converters
 {

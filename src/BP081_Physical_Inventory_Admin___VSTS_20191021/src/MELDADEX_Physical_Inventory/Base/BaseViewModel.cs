@@ -2,11 +2,11 @@ using System.Collections.ObjectModel;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
 {
-    public class BaseDisplayModel<T> : RetailHero.POS.Core.Shared.BaseClasses.BaseModel
+    public class BaseDisplayModel<T> : SelneRia.POS.Core.Shared.BaseClasses.BaseModel
     {
     }
 
-    public class BaseViewModel<T> : RetailHero.POS.Core.Shared.BaseClasses.BaseViewModel
+    public class BaseViewModel<T> : SelneRia.POS.Core.Shared.BaseClasses.BaseViewModel
     {
         private T selectedItem;
 

@@ -1,4 +1,4 @@
-using RetailHero.POS.Core.Shared.BaseClasses;
+using SelneRia.POS.Core.Shared.BaseClasses;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base

@@ -3,11 +3,9 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 
-using RetailHero.POS.Core.Shared.BaseClasses;
-using RetailHero.POS.Core.Shared.Constants;
-using RetailHero.POS.Core.Shared.Enums;
-using RetailHero.POS.Core.Shared.Helpers;
-using RetailHero.POS.Core.Shared.Service.Logging;
+using SelneRia.POS.Core.Shared.BaseClasses;
+using SelneRia.POS.Core.Shared.Helpers;
+using SelneRia.POS.Core.Shared.Service.Logging;
 using MELDADEX.PhysicalInventory.Core.Shared;
 using MELDADEX.Store.Core.EntityFramework;
 using MELDADEX.Store.Core.EntityFramework.Enums;

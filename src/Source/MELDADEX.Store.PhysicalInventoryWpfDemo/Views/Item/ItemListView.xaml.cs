@@ -6,7 +6,6 @@ using System.Windows.Automation;
 
 using Telerik.Windows.Controls.GridView;
 
-using MELDADEX.App.Core.Shared.Views;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.Item;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views.Item

@@ -1,6 +1,5 @@
 using System.Windows;
 
-using MELDADEX.App.Core.Shared.Views;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views.PhysicalInventory

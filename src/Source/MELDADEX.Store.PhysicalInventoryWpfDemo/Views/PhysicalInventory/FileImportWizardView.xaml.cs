@@ -4,7 +4,6 @@ using System.Windows.Automation;
 
 using Telerik.Windows.Controls;
 
-using MELDADEX.App.Core.Shared.Views;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views.PhysicalInventory

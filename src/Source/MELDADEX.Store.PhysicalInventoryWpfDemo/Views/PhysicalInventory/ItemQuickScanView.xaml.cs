@@ -4,7 +4,6 @@ using System.Windows.Automation;
 
 using System.Text.RegularExpressions;
 
-using MELDADEX.App.Core.Shared.Views;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views.PhysicalInventory

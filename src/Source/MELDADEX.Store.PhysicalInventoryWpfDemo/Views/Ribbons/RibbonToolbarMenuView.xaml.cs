@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 
-using MELDADEX.App.Core.Shared.Helpers;
-using MELDADEX.Store.Core.EntityFramework.Data;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models.PhysicalInventory;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views.Ribbon

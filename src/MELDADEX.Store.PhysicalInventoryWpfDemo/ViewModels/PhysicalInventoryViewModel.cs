@@ -3,12 +3,12 @@ using MELDADEX.APP.Core.Shared;
 using MELDADEX.Store.Core.EntityFramework.Extensions;
 using MELDADEX.Store.Core.EntityFramework.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities;
 using SelneRia.POS.Core.Shared.BaseClasses;
 using SelneRia.POS.Core.Shared.Commands;
 using SelneRia.POS.Core.Shared.Helpers;
-using SelneRia.POS.Core.Shared.Managers;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -317,6 +317,30 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             var createPhysicalInventoryCountView = new CreatePhysicalInventoryCountView(new CreatePhysicalInventoryCountViewModel(this.MainViewModel,this));
             createPhysicalInventoryCountView.ShowDialog();
             NotifyPropertyChanged(nameof(CreatePhysicalInventoryCountViewModel));
+        }
+
+        private void ExecuteEditCommand(object parameter = null)
+        {
+            var physicalInventory = parameter as PhysicalInventoryExtendedModel ?? this.SelectedItem;
+            physicalInventory.PhysicalInventoryModel.PhysicalInventoryEntries = MainFactory.Instance.StoreEntityFramework.PhysicalInventoryEntryService.FindBy<PhysicalInventoryEntryModel>("PhysicalInventoryID = @PhysicalInventoryID", new { PhysicalInventoryID = physicalInventory.PhysicalInventoryModel.Id });
+
+            this.AddNewTabItem(new PhysicalInventoryCountViewModel(FormAction.Edit, physicalInventory, this));
+        }
+
+        private void ExecuteCopyCommand()
+        {
+            // Create a new physical inventory using the entries of the selected item
+            var physicalinventory = new PhysicalInventoryModel
+            {
+                Id = 0,
+                Code = RefNumberHelper.GenerateRefNumber(),
+                PhysicalInventoryEntries = MainFactory.Instance.StoreEntityFramework.PhysicalInventoryEntryService.FindBy<PhysicalInventoryEntryModel>("PhysicalInventoryID = @PhysicalInventoryID", new { PhysicalInventoryID = this.SelectedItem.PhysicalInventoryModel.Id }),
+                OpenTime = this.SelectedItem.PhysicalInventoryModel.OpenTime,
+                LastRefresh = null,
+                CloseTime = null
+            };
+
+            this.AddNewTabItem(new PhysicalInventoryCountViewModel(FormAction.Copy, new PhysicalInventoryExtendedModel(physicalinventory), this));
         }
 
         private void ExecuteDeleteCommand()

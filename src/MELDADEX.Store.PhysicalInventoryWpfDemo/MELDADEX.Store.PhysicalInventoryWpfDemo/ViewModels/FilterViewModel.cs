@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Linq;
 using System.Windows.Input;
 using SelneRia.POS.Core.Shared.Commands;
 using SelneRia.POS.Core.Shared.Service.Logging;
+using MELDADEX.Store.Core.EntityFramework.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models.Table;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
@@ -66,6 +69,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         {
             this.filterSpecificationViewModel = filterSpecificationViewModel;
             LogicalOperatorDictionary = new Dictionary<int, string> { { 0, "AND" }, { 1, "OR" } };
+            SelectedLogicalOperator = LogicalOperatorDictionary.First();
             this.PopulateAllEntity();
         }
 
@@ -884,6 +888,39 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                         this.FilterOptionCollection.Add(new KeyValuePair<int, string>(i, items[i]));
                     }
                 }
+            }
+        }
+
+        private void ConvertTableToFilterOptionCollection(string table, Type sourceColumnType)
+        {
+            this.FilterOptionCollection.Clear();
+
+            var storeEntityFramework = MainFactory.Instance.StoreEntityFramework;
+            IEnumerable<KeyValuePair<int, string>> options;
+            switch (table)
+            {
+                case "Department":
+                    options = storeEntityFramework.DepartmentService.QueryBy<DepartmentModel>(PhysicalInventoryCommandText.GetAllDepartmentsForGroupSelection, CommandType.Text)
+                        .Select(x => new KeyValuePair<int, string>(x.Id, x.Name));
+                    break;
+
+                case "Category":
+                    options = storeEntityFramework.CategoryService.QueryBy<CategoryModel>(PhysicalInventoryCommandText.GetAllCategoriesForGroupSelection, CommandType.Text)
+                        .Select(x => new KeyValuePair<int, string>(x.Id, x.Name));
+                    break;
+
+                case "SupplierList":
+                    options = storeEntityFramework.SupplierService.QueryBy<SupplierModel>(PhysicalInventoryCommandText.GetAllSuppliersForGroupSelection, CommandType.Text)
+                        .Select(x => new KeyValuePair<int, string>(x.Id, x.SupplierName));
+                    break;
+
+                default:
+                    return;
+            }
+
+            foreach (var option in options.OrderBy(x => x.Value))
+            {
+                this.FilterOptionCollection.Add(option);
             }
         }
 

@@ -3,6 +3,7 @@ using System;
 using SelneRia.POS.Core.Shared.BaseClasses;
 
 using MELDADEX.Store.Core.EntityFramework.Models;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.Factories;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
 {
@@ -62,6 +63,11 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
                 this.countTime = value;
                 this.NotifyPropertyChanged("CountTime");
             }
+        }
+
+        private void LoadItem()
+        {
+            this.Item = ItemFactory.Instance.GetByID(this.PhysicalInventoryEntry.ItemId)?.Item;
         }
     }
 }

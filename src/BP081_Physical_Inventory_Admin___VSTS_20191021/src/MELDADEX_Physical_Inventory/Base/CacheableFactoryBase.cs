@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using RetailHero.POS.Core.Shared.BaseClasses;
+using SelneRia.POS.Core.Shared.BaseClasses;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
@@ -131,11 +131,11 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
         {
             if (HasDBTimestampColumn)
             {
-                OnExecuteQuery(string.Format(@"SELECT * FROM {0} WHERE DBTimeStamp > 0x{1:x16}", TableName, LatestTimeStamp));
+                OnExecuteQuery(string.Format(@"SELECT * FROM {0} WHERE DBTimeStamp > 0x{1:x16}", TableName, LatestTimeStamp)).ToList().ForEach(UpdatedCachedModels.Add);
             }
             else
             {
-                OnExecuteQuery(string.Format(@"SELECT * FROM {0}", TableName));
+                OnExecuteQuery(string.Format(@"SELECT * FROM {0}", TableName)).ToList().ForEach(UpdatedCachedModels.Add);
             }
         }
 

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 
 using MELDADEX.Store.Core.EntityFramework.Enums;
 using MELDADEX.Store.Core.EntityFramework.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
-using MELDADEX.Store.PhysicalInventoryWpfDemo.Factories.DataAccess;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities;
 
@@ -139,6 +139,13 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Factories
         protected override void OnCacheAll()
         {
             base.OnExecuteCacheQuery(null);
+        }
+
+        protected override IEnumerable<IItemDisplayModel> OnExecuteQuery(string query)
+        {
+            var itemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(query, CommandType.Text);
+
+            return MapModels(itemList);
         }
 
         private IEnumerable<IItemDisplayModel> AllCachedItemDisplayModels

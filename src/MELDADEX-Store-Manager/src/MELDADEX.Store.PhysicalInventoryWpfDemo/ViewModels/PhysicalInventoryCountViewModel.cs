@@ -5,6 +5,7 @@ using SelneRia.POS.Core.Shared.Service.Logging;
 using MELDADEX.APP.Core.Shared;
 using MELDADEX.APP.Core.Shared.Contracts;
 using MELDADEX.APP.Core.Shared.Models;
+using MELDADEX.Store.Core.EntityFramework.Enums;
 using MELDADEX.Store.Core.EntityFramework.Extensions;
 using MELDADEX.Store.Core.EntityFramework.Models;
 using MELDADEX.Store.Core.EntityFramework.Services;
@@ -12,7 +13,6 @@ using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Factories;
-using MELDADEX.Store.PhysicalInventoryWpfDemo.ModelExtensions;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models.PhysicalInventory;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models.Table;
@@ -1039,6 +1039,19 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
 
             //////Convert it to observable physical invokation physical inventory count coolection 
             this.PhysicalInventoryCountCollection = new ObservableCollection<PhysicalInventoryCountModel>(this.queryResultItemList.OrderBy(x => x.ItemLookupCode).ToList().ConvertAll(x => new PhysicalInventoryCountModel(x)));
+        }
+
+        /// <summary>
+        /// Loads the item related data: the aliases of each item, from the alias cache.
+        /// </summary>
+        /// <param name="items">Define items as the list of ItemModel</param>
+        private void LoadItemRelatedData(ref IList<ItemModel> items)
+        {
+            var aliases = AliasFactory.Instance.GetAliasesByCriteria(string.Empty).Select(x => x.Alias).ToList();
+            foreach (var item in items)
+            {
+                item.Aliases = aliases.Where(x => x.ItemId == item.Id).ToList();
+            }
         }
 
         /// <summary>

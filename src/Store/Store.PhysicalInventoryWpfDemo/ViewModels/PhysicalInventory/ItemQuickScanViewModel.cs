@@ -1,14 +1,13 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
 using SelneRia.POS.Core.Shared.Commands;
 
-using MELDADEX.PhysicalInventory.Core.Shared.Enums;
 using MELDADEX.Store.Core.EntityFramework.Models;
-using MELDADEX.Store.Core.Shared;
-using MELDADEX.Store.Core.Shared.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.Factories;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Models;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.Item;
@@ -110,6 +109,40 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
         }
 
         #endregion
+        private void ExecuteAcceptCommand(object parameter)
+        {
+            var item = this.SelectedItem;
+            if (item == null)
+            {
+                var items = ItemFactory.Instance.GetItemsByExactSearch(this.SearchValue).ToList();
+                item = (items.FirstOrDefault(MatchesSearchValue) ?? items.FirstOrDefault())?.Item;
+            }
+
+            if (item == null)
+            {
+                MessageBox.Show(UXResources.NonExistentItemValidationMessage, UXResources.StoreManagerDialogCaption, MessageBoxButton.OK);
+                return;
+            }
+
+            if (!ItemFactory.Instance.GetAllInventoryItems().Any(x => x.Item.Id == item.Id))
+            {
+                MessageBox.Show(UXResources.NonInventoryItemValidationMessage, UXResources.StoreManagerDialogCaption, MessageBoxButton.OK);
+                return;
+            }
+
+            var physicalInventoryCount = this.physicalInventoryCountViewModel.PhysicalInventoryCountCollection.FirstOrDefault(x => x.Item.Id == item.Id);
+            if (physicalInventoryCount == null)
+            {
+                physicalInventoryCount = new PhysicalInventoryCountModel(item);
+                this.physicalInventoryCountViewModel.PhysicalInventoryCountCollection.Add(physicalInventoryCount);
+                this.physicalInventoryCountViewModel.EntryCount = this.physicalInventoryCountViewModel.PhysicalInventoryCountCollection.Count;
+            }
+
+            physicalInventoryCount.QuantityCounted += this.Quantity.Value;
+            physicalInventoryCount.CountTime = DateTime.Now;
+            this.ClearInputValues();
+        }
+
         private void ExecuteLookupCommand(object parameter)
         {
             if (this.itemDisplayViewModel == null)

@@ -43,6 +43,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views
             else
             {
                 selectedKey = selectedKeyValue.Key;
+                this.createPhysicalInventoryCountViewModel.SelectedInactiveItemFilter = selectedKeyValue;
             }
         }
     }

@@ -45,7 +45,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         private bool isManualEntryItemsOptionSelected;
         private bool isSpecifiedFilterOptionSelected;
         private bool isSpecifiedDateOptionSelected;
-        private bool isAllItemsOrSpecifiedDateOptionSelected;
+        private bool isAllItemsOrSpecifiedDateOptionSelected = true;
 
 
         private RelayCommand okCommand;

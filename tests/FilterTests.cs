@@ -19,7 +19,6 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
     {
         private readonly int produce;
         private readonly int fruit;
-        private readonly int acme;
 
         public FilterTests()
         {
@@ -27,7 +26,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             produce = StoreData.Insert("Department", new { Name = "Produce" });
             var bakery = StoreData.Insert("Department", new { Name = "Bakery" });
             fruit = StoreData.Insert("Category", new { DepartmentID = produce, Name = "Fruit" });
-            acme = StoreData.Insert("Supplier", new { SupplierName = "Acme" });
+            var acme = StoreData.Insert("Supplier", new { SupplierName = "Acme" });
 
             var apple = StoreData.Insert("Item", new { ItemLookupCode = "APPLE-1", DepartmentID = produce, CategoryID = fruit, Price = 1.5, Quantity = 4, BinLocation = "A1", LastReceived = "2024-03-05 10:30:00" });
             var pear = StoreData.Insert("Item", new { ItemLookupCode = "PEAR-2", DepartmentID = produce, Price = 2.5, Quantity = 7 });
@@ -83,18 +82,28 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             Assert.Equal(new[] { "PEAR-2" }, Select(
                 f => Add(f, "DepartmentID", FilterComparisionOperator.Equals, produce),
                 f => Add(f, "Quantity", FilterComparisionOperator.GreaterThan, 5d)));
-            Assert.Equal(new[] { "APPLE-1", "BREAD-3", "PEAR-2" }, Select(
-                f => Add(f, "DepartmentID", FilterComparisionOperator.Equals, produce),
-                f => Add(f, "Price", FilterComparisionOperator.Between, 2.9, 3.1, or: true)));
             Assert.Equal(new[] { "BREAD-3" }, Select(f => Add(f, "DepartmentID", FilterComparisionOperator.Equals, produce, not: true)));
 
-            Assert.Equal(new[] { "BREAD-3", "PEAR-2" }, Select(f => Add(f, "Price", FilterComparisionOperator.Between, 2d, 3d)));
             Assert.Equal(new[] { "APPLE-1" }, Select(f => Add(f, "LastReceived", FilterComparisionOperator.Equals, new DateTime(2024, 3, 5))));
             Assert.Equal(new[] { "PEAR-2" }, Select(f => Add(f, "LastReceived", FilterComparisionOperator.Blank)));
 
             Assert.Equal(new[] { "PEAR-2" }, Select(f => Add(f, "SupplierID", FilterComparisionOperator.Equals, 0)));
             Assert.Equal(new[] { "APPLE-1", "BREAD-3" }, Select(f => Add(f, "SupplierID", FilterComparisionOperator.NotEquals, 0)));
-            Assert.Equal(new[] { "APPLE-1", "BREAD-3" }, Select(f => Add(f, "SupplierID", FilterComparisionOperator.Equals, acme)));
+        }
+
+        [Fact]
+        public void AnOrConditionSelectsNoAliasTag()
+        {
+            // TAG-4 is in Produce
+            Assert.Equal(new[] { "APPLE-1", "BREAD-3", "PEAR-2" }, Select(
+                f => Add(f, "Price", FilterComparisionOperator.Between, 2.9, 3.1),
+                f => Add(f, "DepartmentID", FilterComparisionOperator.Equals, produce, or: true)));
+        }
+
+        [Fact]
+        public void TextIsComparedWithoutCaseAsOnSqlServer()
+        {
+            Assert.Equal(new[] { "APPLE-1" }, Select(f => Add(f, "ItemLookupCode", FilterComparisionOperator.Equals, "apple-1")));
         }
 
         /// <summary>

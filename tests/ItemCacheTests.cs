@@ -54,6 +54,20 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
         }
 
         [Fact]
+        public void AliasesAddedOverTwoForcedUpdatesAreAllCached()
+        {
+            // The file import forces the alias update before it matches the file's codes
+            StoreData.Insert("Alias", new { ItemID = appleId, Alias = "BARCODE-11" });
+            AliasFactory.Instance.ForceUpdateCached();
+            StoreData.Insert("Alias", new { ItemID = appleId, Alias = "BARCODE-12" });
+            AliasFactory.Instance.ForceUpdateCached();
+
+            Assert.Equal(new[] { appleId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-11").Select(x => x.Item.Id));
+            Assert.Equal(new[] { appleId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-12").Select(x => x.Item.Id));
+            Assert.Equal(new[] { pearId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-77").Select(x => x.Item.Id));
+        }
+
+        [Fact]
         public void ACountEntryFindsItsCachedItem()
         {
             var count = new PhysicalInventoryCountModel(new PhysicalInventoryEntryModel { ItemId = pearId, QuantityCounted = 3 });

@@ -8,14 +8,11 @@ namespace MELDADEX.PhysicalInventory.Core.Shared
     public static class PISettings
     {
         /// <summary>
-        /// Reads the settings of the config file at the path (empty: the program's own App.config) into RHSettingsBase.
+        /// Reads the settings of the program's own App.config into RHSettingsBase (the path is not used).
         /// </summary>
         public static void LoadConfig(string path)
         {
-            var fileMap = new ExeConfigurationFileMap
-            {
-                ExeConfigFilename = string.IsNullOrEmpty(path) ? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile : path
-            };
+            var fileMap = new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
             var configuration = ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None);
             var settings = configuration.AppSettings.Settings;
 

@@ -13,22 +13,22 @@ namespace MELDADEX.Store.Core.EntityFramework
     internal class StoreDatabase
     {
         private const string Schema = @"
-            CREATE TABLE IF NOT EXISTS Item (ID INTEGER PRIMARY KEY AUTOINCREMENT, ItemLookupCode TEXT NOT NULL DEFAULT '',
-                Description TEXT, ExtendedDescription TEXT, SubDescription1 TEXT, SubDescription2 TEXT,
-                SubDescription3 TEXT, BinLocation TEXT, ItemType INTEGER NOT NULL DEFAULT 0, Inactive INTEGER NOT NULL DEFAULT 0,
+            CREATE TABLE IF NOT EXISTS Item (ID INTEGER PRIMARY KEY AUTOINCREMENT, ItemLookupCode TEXT NOT NULL DEFAULT '' COLLATE NOCASE,
+                Description TEXT COLLATE NOCASE, ExtendedDescription TEXT COLLATE NOCASE, SubDescription1 TEXT COLLATE NOCASE,
+                SubDescription2 TEXT COLLATE NOCASE, SubDescription3 TEXT COLLATE NOCASE, BinLocation TEXT COLLATE NOCASE, ItemType INTEGER NOT NULL DEFAULT 0, Inactive INTEGER NOT NULL DEFAULT 0,
                 Quantity REAL NOT NULL DEFAULT 0, QuantityCommitted REAL NOT NULL DEFAULT 0, Price REAL NOT NULL DEFAULT 0,
                 Cost REAL NOT NULL DEFAULT 0, LastCost REAL NOT NULL DEFAULT 0, DepartmentID INTEGER NOT NULL DEFAULT 0,
                 CategoryID INTEGER NOT NULL DEFAULT 0, SupplierID INTEGER NOT NULL DEFAULT 0, LastCounted TEXT, LastReceived TEXT,
                 LastUpdated TEXT, LastSold TEXT, DateCreated TEXT, DBTimeStamp INTEGER NOT NULL DEFAULT 0);
             CREATE TABLE IF NOT EXISTS Alias (ID INTEGER PRIMARY KEY AUTOINCREMENT, ItemID INTEGER NOT NULL DEFAULT 0,
-                Alias TEXT NOT NULL DEFAULT '', DBTimeStamp INTEGER NOT NULL DEFAULT 0);
-            CREATE TABLE IF NOT EXISTS Department (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT NOT NULL DEFAULT '');
+                Alias TEXT NOT NULL DEFAULT '' COLLATE NOCASE, DBTimeStamp INTEGER NOT NULL DEFAULT 0);
+            CREATE TABLE IF NOT EXISTS Department (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT NOT NULL DEFAULT '' COLLATE NOCASE);
             CREATE TABLE IF NOT EXISTS Category (ID INTEGER PRIMARY KEY AUTOINCREMENT, DepartmentID INTEGER NOT NULL DEFAULT 0,
-                Name TEXT NOT NULL DEFAULT '');
-            CREATE TABLE IF NOT EXISTS Supplier (ID INTEGER PRIMARY KEY AUTOINCREMENT, SupplierName TEXT NOT NULL DEFAULT '');
+                Name TEXT NOT NULL DEFAULT '' COLLATE NOCASE);
+            CREATE TABLE IF NOT EXISTS Supplier (ID INTEGER PRIMARY KEY AUTOINCREMENT, SupplierName TEXT NOT NULL DEFAULT '' COLLATE NOCASE);
             CREATE TABLE IF NOT EXISTS SupplierList (ID INTEGER PRIMARY KEY AUTOINCREMENT, ItemID INTEGER NOT NULL DEFAULT 0,
                 SupplierID INTEGER NOT NULL DEFAULT 0);
-            CREATE TABLE IF NOT EXISTS PhysicalInventory (ID INTEGER PRIMARY KEY AUTOINCREMENT, Code TEXT NOT NULL DEFAULT '',
+            CREATE TABLE IF NOT EXISTS PhysicalInventory (ID INTEGER PRIMARY KEY AUTOINCREMENT, Code TEXT NOT NULL DEFAULT '' COLLATE NOCASE,
                 Description TEXT, Status INTEGER NOT NULL DEFAULT 0, OpenTime TEXT NOT NULL DEFAULT CURRENT_TIMESTAMP,
                 LastRefresh TEXT, CloseTime TEXT);
             CREATE TABLE IF NOT EXISTS PhysicalInventoryEntry (ID INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -164,13 +164,7 @@ namespace MELDADEX.Store.Core.EntityFramework
         {
             public override byte[] Parse(object value)
             {
-                var bytes = value as byte[];
-                if (bytes != null)
-                {
-                    return bytes;
-                }
-
-                bytes = BitConverter.GetBytes(Convert.ToUInt64(value));
+                var bytes = BitConverter.GetBytes(Convert.ToUInt64(value));
                 Array.Reverse(bytes);
                 return bytes;
             }

@@ -28,8 +28,6 @@ namespace SelneRia.POS.Core.Shared.BaseClasses
     public interface IFactory<Tinterface>
     {
         Tinterface GetByID(object id);
-
-        IEnumerable<Tinterface> GetAll();
     }
 
     /// <summary>
@@ -50,20 +48,13 @@ namespace SelneRia.POS.Core.Shared.BaseClasses
             return OnGetByID(id);
         }
 
-        public IEnumerable<Tinterface> GetAll()
-        {
-            return OnGetAll();
-        }
-
         protected virtual Tinterface OnGetByID(object id)
         {
             return OnExecuteQuery(string.Format("SELECT * FROM {0} WHERE ID = {1}", TableName, Convert.ToInt64(id))).FirstOrDefault();
         }
 
-        protected virtual IEnumerable<Tinterface> OnGetAll()
-        {
-            return OnExecuteQuery(GetAllModelQuery);
-        }
+        // The cacheable factories override it with their cache.
+        protected abstract IEnumerable<Tinterface> OnGetAll();
 
         protected virtual IEnumerable<Tinterface> OnExecuteCacheQuery(string query)
         {

@@ -78,7 +78,12 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Factories
 
             modelDisplays = models.ToList().ConvertAll(x => new AliasDisplayModel(x)).ToList();
 
-            AddModelsToCache(modelDisplays);
+            if (modelDisplays.Any())
+            {
+                LatestTimeStamp = Math.Max(LatestTimeStamp, modelDisplays.Max(x => x.DBTimeStamp));
+            }
+
+            modelDisplays.ToList().ForEach(x => Utilities.DataCachedManager.AddModel(x.Alias.Id, x));
         }
 
         protected override IEnumerable<IAliasDisplayModel> OnExecuteCacheQuery(string query = null)

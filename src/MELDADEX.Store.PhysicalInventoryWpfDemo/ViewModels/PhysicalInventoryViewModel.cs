@@ -340,7 +340,12 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 CloseTime = null
             };
 
-            this.AddNewTabItem(new PhysicalInventoryCountViewModel(FormAction.Copy, new PhysicalInventoryExtendedModel(physicalinventory), this));
+            // Save the copy, then open it
+            PhysicalInventoryExtendedModel physicalinventoryExtended = new PhysicalInventoryExtendedModel(physicalinventory);
+            new PhysicalInventoryCountViewModel(FormAction.Copy, physicalinventoryExtended, this).OkCommand.Execute(null);
+
+            this.SelectedItem = physicalinventoryExtended;
+            this.ExecuteEditCommand(null);
         }
 
         private void ExecuteDeleteCommand()

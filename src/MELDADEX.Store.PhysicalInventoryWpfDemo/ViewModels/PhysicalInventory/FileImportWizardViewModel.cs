@@ -525,7 +525,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
 
     private void UpdateDataFileEntryCollection()
     {
-      foreach (var entry in this.DataFileEntryCollection)
+      foreach (var entry in this.DataFileEntryCollection.Where(x => x.Status != ImportFileDataEntryStatus.HaveError))
       {
         var existingItem = this.canImportItemList.FirstOrDefault(x => x.ItemLookupCode.IndexOf(entry.ItemLookupCode, StringComparison.OrdinalIgnoreCase) >= 0 || x.Aliases.Any(a => a.Alias.ToLower().Equals(entry.ItemLookupCode.ToLower())));
         if (existingItem == null)

@@ -10,6 +10,7 @@ using MELDADEX.Store.Core.EntityFramework.Extensions;
 using MELDADEX.Store.Core.EntityFramework.Models;
 using MELDADEX.Store.Core.EntityFramework.Services;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Factories;
@@ -1114,7 +1115,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                                 LEFT OUTER JOIN (SELECT TOP 1 Supplier.ID FROM Supplier) AS Supplier
                                 ON Supplier.ID = SupplierList.SupplierID
                             WHERE Item.ItemType <> 7 
-                            AND SupplierList.SupplierID IN ({0}) {1} ORDER BY Item.ID", "{0}", hasNoSupplier);
+                            AND (SupplierList.SupplierID IN ({0}) {1}) ORDER BY Item.ID", "{0}", hasNoSupplier);
                     break;
                 case GroupSelectionOption.Selected_Primary_Supplier_Item:
                     this.groupSelectionViewModel.SupplierExtendedModelCollection
@@ -1161,7 +1162,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 }
 
                 string criteriaStatementQueryFilter =
-                    "SELECT Item.* FROM Item {0} WHERE Item.ItemType <> 7 {1}";
+                    PhysicalInventoryCommandText.SelectedAllItems;
                 generatedGroup.Clear();
                 string sqlCommandString = string.Format(criteriaStatementQueryFilter, parameterCommandBuilder, criteriaCommandBuilder);
                 sqlCommandString.Trim();
@@ -2064,10 +2065,6 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                         if (physicalInventoryCountModel.PhysicalInventoryEntry.Id != 0)
                         {
                             physicalInventoryCountModel.PhysicalInventoryEntry = MainFactory.Instance.StoreEntityFramework.PhysicalInventoryEntryService.Get(physicalInventoryCountModel.PhysicalInventoryEntry.Id);
-                        }
-                        else
-                        {
-                            physicalInventoryCountModel = new PhysicalInventoryCountModel(updatedCacheModel.Item);
                         }
 
                         physicalInventoryCountModel.Item = updatedCacheModel.Item;

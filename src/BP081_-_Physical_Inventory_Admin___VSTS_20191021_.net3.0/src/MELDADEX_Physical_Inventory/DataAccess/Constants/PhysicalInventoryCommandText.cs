@@ -27,7 +27,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants
                             SELECT 0 AS ID1, ID AS Expr1, SupplierName AS Name
                             FROM Supplier AS Supplier_1";
 
-        public const string SelectedAllItems = "SELECT Item.* FROM Item {0} WHERE Item.ItemType <> 7 {1}";
+        public const string SelectedAllItems = "SELECT Item.* FROM Item {0} WHERE Item.ItemType <> 7 AND (1 = 1 {1})";
 
         public const string SelectLastCount = "SELECT * FROM Item WHERE Item.ItemType <> 7 AND (LastCounted < @LastCounted OR LastCounted IS NULL)";
 

@@ -43,6 +43,8 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             var specification = new FilterSpecificationViewModel();
             var filter = new FilterViewModel(specification);
 
+            // an operator picked before a column
+            filter.SelectedFilterComparisionOperator = filter.FilterComparisionOperatorCollection[0];
             filter.SelectedTableColumn = filter.TableColumnCollection.Single(x => x.Name == "DepartmentID");
             Assert.Equal(new[] { "<Not Assign>", "Bakery", "Produce" }, filter.FilterOptionCollection.Select(x => x.Value));
             filter.SelectedFilterOption = filter.FilterOptionCollection.Single(x => x.Key == produce);
@@ -70,6 +72,12 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             filter.RemoveAllCommand.Execute(null);
             filter.OkCommand.Execute(null);
             Assert.Empty(specification.FilterSpecificationCollection);
+
+            // a refused change leaves the condition as it was
+            Add(filter, "LastReceived", FilterComparisionOperator.Equals, new DateTime(2024, 3, 5));
+            filter.FirstFilterDate = null;
+            filter.ChangeCommand.Execute(null);
+            Assert.Equal(new DateTime(2024, 3, 5), filter.FilterCollection[0].FirstValue);
         }
 
         [Fact]

@@ -51,6 +51,9 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             Assert.Equal(12, ItemFactory.Instance.GetByID(pearId).Item.Quantity);
             Assert.Contains(ItemFactory.Instance.UpdatedCachedModels, x => x.Item.Id == pearId && x.Item.Quantity == 12);
             Assert.DoesNotContain(ItemFactory.Instance.UpdatedCachedModels, x => x.Item.Id == appleId);
+
+            var cached = ItemFactory.Instance.GetByID(pearId);
+            Assert.Equal(cached.DBTimeStamp, new ItemDisplayModel(cached.Item).DBTimeStamp);
         }
 
         [Fact]
@@ -65,6 +68,22 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             Assert.Equal(new[] { appleId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-11").Select(x => x.Item.Id));
             Assert.Equal(new[] { appleId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-12").Select(x => x.Item.Id));
             Assert.Equal(new[] { pearId }, ItemFactory.Instance.GetItemsByExactSearch("BARCODE-77").Select(x => x.Item.Id));
+        }
+
+        [Fact]
+        public void AFailedCacheLoadLeavesTheOtherCachesLoading()
+        {
+            StoreData.Execute("ALTER TABLE Alias RENAME TO AliasAway");
+            try
+            {
+                StoreData.Cache();
+            }
+            finally
+            {
+                StoreData.Execute("ALTER TABLE AliasAway RENAME TO Alias");
+            }
+
+            Assert.Equal(new[] { appleId, pearId }, ItemFactory.Instance.GetAllInventoryItems().Select(x => x.Item.Id).OrderBy(x => x));
         }
 
         [Fact]

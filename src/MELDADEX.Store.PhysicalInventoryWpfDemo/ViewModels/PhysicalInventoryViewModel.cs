@@ -416,10 +416,16 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 // Open the created physical inventory
                 PhysicalInventoryExtendedModel physicalinventoryExtended = new PhysicalInventoryExtendedModel(physicalinventory);
                 PhysicalInventoryCountViewModel physicalInventoryCountViewModel = new PhysicalInventoryCountViewModel(FormAction.Copy, physicalinventoryExtended,this);
-
-                ExecuteDeleteCommand();
+                var mergedItems = SelectedItems.ToList();
 
                 physicalInventoryCountViewModel.OkCommand.Execute(null);
+
+                // Delete the merged counts once the merge is saved; the save's refresh may have cleared the selection
+                if (physicalinventory.Id != 0)
+                {
+                    SelectedItems = new ObservableCollection<PhysicalInventoryExtendedModel>(mergedItems);
+                    ExecuteDeleteCommand();
+                }
 
                 SelectedItem = physicalinventoryExtended;
                 ExecuteEditCommand(null);

@@ -118,7 +118,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models.Table
                 }
                 else if (Column.Name.Equals("ExtendedDescription"))
                 {
-                    filterCommand.AppendFormat("CAST({0}.{1} AS nvarchar(4000))", table, Column.Name);
+                    sqlColumn = String.Format("CAST({0}.{1} AS nvarchar(4000))", table, Column.Name);
                 }
                 else
                 {

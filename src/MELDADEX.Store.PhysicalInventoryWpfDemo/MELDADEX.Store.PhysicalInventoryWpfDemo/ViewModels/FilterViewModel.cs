@@ -726,7 +726,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 }
             }
 
-            if (count > 0)
+            if (count > 0 && SelectedTableColumn != null)
             {
                 switch (SelectedTableColumn.Type)
                 {
@@ -932,7 +932,8 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
 
         private void ExecuteChangeCommand(object parameter)
         {
-            if (!this.UpdateFilterFromControls(SelectedFilter, true))
+            // Try the controls on a new condition first, so that a refused change leaves the selected one as it was
+            if (!this.UpdateFilterFromControls(new FilterConditionModel(), true) || !this.UpdateFilterFromControls(SelectedFilter, true))
             {
                 return;
             }

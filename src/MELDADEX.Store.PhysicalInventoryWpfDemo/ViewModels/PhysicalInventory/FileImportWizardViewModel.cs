@@ -527,7 +527,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
     {
       foreach (var entry in this.DataFileEntryCollection.Where(x => x.Status != ImportFileDataEntryStatus.HaveError))
       {
-        var existingItem = this.canImportItemList.FirstOrDefault(x => x.ItemLookupCode.IndexOf(entry.ItemLookupCode, StringComparison.OrdinalIgnoreCase) >= 0 || x.Aliases.Any(a => a.Alias.ToLower().Equals(entry.ItemLookupCode.ToLower())));
+        var existingItem = this.canImportItemList.FirstOrDefault(x => x.ItemLookupCode.Equals(entry.ItemLookupCode, StringComparison.OrdinalIgnoreCase) || x.Aliases.Any(a => a.Alias.ToLower().Equals(entry.ItemLookupCode.ToLower())));
         if (existingItem == null)
         {
           entry.Status = ImportFileDataEntryStatus.HaveError;

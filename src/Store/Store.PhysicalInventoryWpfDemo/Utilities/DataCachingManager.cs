@@ -49,18 +49,20 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities
 
             Task.Run(() =>
             {
-                try
+                foreach (var factory in factories.Where(x => x.Value.IsLoadedAllCacheData == false))
                 {
-                    foreach (var factory in factories.Where(x => x.Value.IsLoadedAllCacheData == false))
+                    try
                     {
                         factory.Value.CacheAll();
                         lastUpdateTime[factory.Key] = DateTime.Now;
-                        factory.Value.IsLoadedAllCacheData = true;
                     }
-                }
-                catch (Exception ex)
-                {
-                    Logger.WriteException(ex);
+                    catch (Exception ex)
+                    {
+                        Logger.WriteException(ex);
+                    }
+
+                    // loaded, or failed and logged: the busy screen waits for it no more
+                    factory.Value.IsLoadedAllCacheData = true;
                 }
             });
 

@@ -13,8 +13,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Utilities
             }
             else
             {
-                Array.Reverse(timeStamp);
-                return BitConverter.ToUInt64(timeStamp, 0);
+                return BitConverter.ToUInt64(timeStamp.Reverse().ToArray(), 0);
             }
         }
     }

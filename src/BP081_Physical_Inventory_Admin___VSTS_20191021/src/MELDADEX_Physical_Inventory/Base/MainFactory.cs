@@ -119,7 +119,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
 
         public ConfigurationModel GetMELDADEXStoreConfiguration()
         {
-            var configuration = storeEntityFramework.ConfigurationService.GetAll().FirstOrDefault();
+            var configuration = StoreEntityFramework.ConfigurationService.GetAll().FirstOrDefault();
 
             return configuration ?? new ConfigurationModel();
         }

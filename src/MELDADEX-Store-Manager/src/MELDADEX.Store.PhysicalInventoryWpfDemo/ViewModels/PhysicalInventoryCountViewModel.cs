@@ -1065,7 +1065,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 foreach (var model in this.PhysicalInventoryCountCollection)
                 {
-                    model.PhysicalInventoryEntry.QuantityRefreshed = model.Item != null ? Convert.ToInt32(model.Item.Quantity) : model.PhysicalInventoryEntry.QuantityRefreshed;
+                    model.PhysicalInventoryEntry.QuantityRefreshed = model.Item != null ? model.Item.Quantity : model.PhysicalInventoryEntry.QuantityRefreshed;
                 }
             }
 
@@ -1357,12 +1357,13 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// <summary>
         /// Executes calculate command 
         /// </summary>
-        private void ExecuteCalculateCommand()
+        /// <returns>Returns whether the data is calculated as bool</returns>
+        private bool ExecuteCalculateCommand()
         {
             if (this.PhysicalInventoryCountCollection.Any(x => x.CountTime < this.SelectedItem.PhysicalInventoryModel.OpenTime))
             {
                 MessageBox.Show(UXResources.EarlierCountDateValidationMessage, UXResources.StoreManagerDialogCaption);
-                return;
+                return false;
             }
 
             ((ICacheableFactory)ItemFactory.Instance).ForceUpdateCached();
@@ -1372,6 +1373,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             this.CalculateData();
             this.SelectedItem.LastRefresh = new DateTime?(DateTime.Now);
             this.SelectedItem.Status = PhysicalInventoryStatus.Calculated;
+            return true;
         }
 
         /// <summary>
@@ -1419,7 +1421,10 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 return;
             }
 
-            this.ExecuteCalculateCommand();
+            if (!this.ExecuteCalculateCommand())
+            {
+                return;
+            }
 
             if (MessageBox.Show(UXResources.CommitMessage, UXResources.StoreManagerDialogCaption, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
@@ -1609,7 +1614,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             var as400Extension = (ApplicationSession)ServiceProvider.Instance.GetObject(typeof(ApplicationSession));
             IList<IInventoryTransferLog> inventoryTransferLogEntries = new List<IInventoryTransferLog>();
 
-            foreach (var calculateModel in this.CalculateCollection)
+            foreach (var calculateModel in this.calculateList)
             {
                 if (calculateModel.CountTime.HasValue || calculateModel.Delta != 0)
                 {

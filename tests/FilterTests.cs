@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using MELDADEX.Store.Core.EntityFramework.Models;
-using MELDADEX.Store.Core.EntityFramework.Services;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
@@ -135,7 +134,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             }
 
             var sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, parameterCommandBuilder, criteriaCommandBuilder);
-            return ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService)
+            return MainFactory.Instance.StoreEntityFramework.ItemService
                 .QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[])
                 .Select(x => x.ItemLookupCode).OrderBy(x => x).ToArray();
         }

@@ -166,7 +166,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
         protected override Tinterface OnGetByID(object id)
         {
             var model = DataCachedManager.GetCachedModel<Tmodel>(id);
-            return (Tinterface)(object)model;
+            return model;
         }
 
         protected override IEnumerable<Tinterface> OnGetAll()

@@ -12,7 +12,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
         public PhysicalInventoryExtendedModel()
         {
             this.PhysicalInventoryModel = new PhysicalInventoryModel();
-            this.Status = (PhysicalInventoryStatus)(byte)PhysicalInventoryModel.Status;
+            this.Status = (PhysicalInventoryStatus)PhysicalInventoryModel.Status;
             this.LastRefresh = PhysicalInventoryModel.LastRefresh;
         }
 
@@ -20,7 +20,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
         {
             this.PhysicalInventoryModel = physicalInventoryModel;
             this.Code = PhysicalInventoryModel.Code;
-            this.Status = (PhysicalInventoryStatus)(byte)PhysicalInventoryModel.Status;
+            this.Status = (PhysicalInventoryStatus)PhysicalInventoryModel.Status;
             this.LastRefresh = PhysicalInventoryModel.LastRefresh;
         }
 

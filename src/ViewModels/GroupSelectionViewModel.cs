@@ -232,7 +232,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             if (SupplierExtendedModelCollection.Count == 0)
             {
                 SupplierExtendedModelCollection = new ObservableCollection<SupplierExtendedModel>(MainFactory.Instance.StoreEntityFramework.SupplierService
-                        .QueryBy<Core.EntityFramework.Models.SupplierModel>(@"
+                        .QueryBy<SupplierModel>(@"
                             SELECT 0 AS ID1, 0 AS ID, '<Not Assign>' AS SupplierName
                             FROM Supplier
                             UNION

@@ -8,7 +8,6 @@ using MELDADEX.APP.Core.Shared.Models;
 using MELDADEX.Store.Core.EntityFramework.Enums;
 using MELDADEX.Store.Core.EntityFramework.Extensions;
 using MELDADEX.Store.Core.EntityFramework.Models;
-using MELDADEX.Store.Core.EntityFramework.Services;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
 using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Enums;
@@ -968,7 +967,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// <param name="createPhysicalInventoryCountViewModel">Define createphysicalinventorycountviewmodel as CreatePhysicalInventoryCountViewModel</param>
         public PhysicalInventoryCountViewModel(PhysicalInventoryViewModel physicalInventoryViewModel, GroupSelectionViewModel groupSelectionViewModel, CreatePhysicalInventoryCountViewModel createPhysicalInventoryCountViewModel)
         {
-            this.latestTimeStamp = ((ICacheableFactory)ItemFactory.Instance).LatestTimeStamp;
+            this.latestTimeStamp = ItemFactory.Instance.LatestTimeStamp;
             this.SelectedItem = new PhysicalInventoryExtendedModel();
             this.physicalInventoryViewModel = physicalInventoryViewModel;
             this.groupSelectionViewModel = groupSelectionViewModel;
@@ -985,7 +984,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void Initialize()
         {
-            this.reasonCodes = ((BaseService)MainFactory.Instance.StoreEntityFramework.ReasonCodeService).FindBy<ReasonCodeModel>("ID <> 0", new { });
+            this.reasonCodes = MainFactory.Instance.StoreEntityFramework.ReasonCodeService.FindBy<ReasonCodeModel>("ID <> 0", new { });
             this.SetWindowTitle();
             this.PopulateAllEntity();
             this.storeId = MainFactory.Instance.GetMELDADEXStoreConfiguration().StoreId;
@@ -1134,7 +1133,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
 
             filterString = filterString.IsNullOrEmpty() ? "null" : filterString.Trim().Remove(0, 1);
             sqlCommandString = string.Format(sqlCommandString, filterString);
-            this.queryResultItemList = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).QueryBy<ItemModel>(sqlCommandString, CommandType.Text);
+            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(sqlCommandString, CommandType.Text);
         }
 
         /// <summary>
@@ -1142,7 +1141,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void PopulateAllPhysicalInventoryCountsForManualEntry()
         {
-            this.queryResultItemList = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).QueryBy<ItemModel>("SELECT * FROM Item WHERE ID = 0", CommandType.Text);
+            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>("SELECT * FROM Item WHERE ID = 0", CommandType.Text);
         }
 
         /// <summary>
@@ -1166,7 +1165,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 generatedGroup.Clear();
                 string sqlCommandString = string.Format(criteriaStatementQueryFilter, parameterCommandBuilder, criteriaCommandBuilder);
                 sqlCommandString.Trim();
-                this.queryResultItemList = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[]);
+                this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[]);
             }
         }
 
@@ -1175,7 +1174,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void PopulateAllPhysicalInventoryCountsForSpecifiedDate()
         {
-            this.queryResultItemList = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).QueryBy<ItemModel>("SELECT * FROM Item WHERE Item.ItemType <> 7 AND (LastCounted < @LastCounted OR LastCounted IS NULL)", new { LastCounted = this.createPhysicalInventoryCountViewModel.LastCountedSelectedDate });
+            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>("SELECT * FROM Item WHERE Item.ItemType <> 7 AND (LastCounted < @LastCounted OR LastCounted IS NULL)", new { LastCounted = this.createPhysicalInventoryCountViewModel.LastCountedSelectedDate });
         }
 
         /// <summary>
@@ -1205,7 +1204,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             if (e.PropertyName.Equals("QuantityCounted"))
             {
                 ////Update only when counted quantity changed
-                physicalInventoryCount.CountTime = new DateTime?(DateTime.Now);
+                physicalInventoryCount.CountTime = DateTime.Now;
             }
         }
 
@@ -1241,7 +1240,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         private void OnCalculate(object parameter)
         {
             MessageBox.Show(UXResources.CalculateMessage, UXResources.StoreManagerDialogCaption, MessageBoxButton.OK);
-            this.PhysicalInventoryCountCollection.Each(x => x.CountTime = x.CountTime.HasValue ? x.CountTime : new DateTime?(DateTime.Now));
+            this.PhysicalInventoryCountCollection.Each(x => x.CountTime = x.CountTime.HasValue ? x.CountTime : DateTime.Now);
             switch (this.formAction)
             {
                 case FormAction.New:
@@ -1366,12 +1365,12 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 return false;
             }
 
-            ((ICacheableFactory)ItemFactory.Instance).ForceUpdateCached();
+            ItemFactory.Instance.ForceUpdateCached();
 
             this.RefereshCachedItem();
 
             this.CalculateData();
-            this.SelectedItem.LastRefresh = new DateTime?(DateTime.Now);
+            this.SelectedItem.LastRefresh = DateTime.Now;
             this.SelectedItem.Status = PhysicalInventoryStatus.Calculated;
             return true;
         }
@@ -1548,7 +1547,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                         DateTime parsedCountTime;
                         if (DateTime.TryParse(copiedData, out parsedCountTime))
                         {
-                            this.PhysicalInventoryCountCollection.Each(x => x.CountTime = new DateTime?(parsedCountTime));
+                            this.PhysicalInventoryCountCollection.Each(x => x.CountTime = parsedCountTime);
                         }
 
                         break;
@@ -1618,7 +1617,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 if (calculateModel.CountTime.HasValue || calculateModel.Delta != 0)
                 {
-                    var item = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).FindBy<ItemModel>("ItemLookupCode = @ItemLookupCode", new { ItemLookupCode = calculateModel.ItemLookupCode }).FirstOrDefault();
+                    var item = MainFactory.Instance.StoreEntityFramework.ItemService.FindBy<ItemModel>("ItemLookupCode = @ItemLookupCode", new { ItemLookupCode = calculateModel.ItemLookupCode }).FirstOrDefault();
                     item.LastCounted = calculateModel.CountTime.HasValue ? calculateModel.CountTime : item.LastCounted;
                     item.Quantity = item.Quantity + calculateModel.Delta;
                     MainFactory.Instance.StoreEntityFramework.ItemService.Update(item);
@@ -1647,7 +1646,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             }
 
             as400Extension.RaiseEvent_onInventoryTransferLogEntriesSaved(inventoryTransferLogEntries.ToArray());
-            this.SelectedItem.PhysicalInventoryModel.CloseTime = new DateTime?(DateTime.Now);
+            this.SelectedItem.PhysicalInventoryModel.CloseTime = DateTime.Now;
             this.SelectedItem.PhysicalInventoryModel.Status = (int)PhysicalInventoryStatus.Closed;
             MainFactory.Instance.StoreEntityFramework.PhysicalInventoryService.Update(this.SelectedItem.PhysicalInventoryModel);
         }
@@ -1826,7 +1825,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
 
             this.ExpectedQuantity = expectedQuantity;
             this.OverQuantity = overQuantity;
-            this.overQuantityPercentage = Convert.ToDouble(this.OverQuantity / this.ExpectedQuantity);
+            this.overQuantityPercentage = this.OverQuantity / this.ExpectedQuantity;
             if (double.IsNaN(this.overQuantityPercentage) || double.IsInfinity(this.overQuantityPercentage))
             {
                 this.OverQuantityPercentage = 0;
@@ -1837,7 +1836,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             }
 
             this.UnderQuantity = Math.Abs(underQuantity);
-            double underQuantityPercentage = Convert.ToDouble(this.UnderQuantity / this.ExpectedQuantity);
+            double underQuantityPercentage = this.UnderQuantity / this.ExpectedQuantity;
 
             if (double.IsNaN(underQuantityPercentage) || double.IsInfinity(underQuantityPercentage))
             {
@@ -1973,7 +1972,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// <returns>The validation</returns>
         private bool CheckUniqueRefNumber()
         {
-            PhysicalInventoryModel physicalInventory = ((BaseService)MainFactory.Instance.StoreEntityFramework.ItemService).FindBy<PhysicalInventoryModel>("Code = @Code", new { Code = this.SelectedItem.PhysicalInventoryModel.Code }).FirstOrDefault();
+            PhysicalInventoryModel physicalInventory = MainFactory.Instance.StoreEntityFramework.ItemService.FindBy<PhysicalInventoryModel>("Code = @Code", new { Code = this.SelectedItem.PhysicalInventoryModel.Code }).FirstOrDefault();
 
             if (physicalInventory != null)
             {
@@ -1997,9 +1996,9 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// <param name="model">The PhysicalInventoryCountModel.</param>
         private void CalculateMovementsAfterCountTime(PhysicalInventoryCountModel model)
         {
-            IList<TransactionEntryModel> transactions = ((BaseService)MainFactory.Instance.StoreEntityFramework.TransactionEntryService).FindBy<TransactionEntryModel>("ItemID = @ItemID AND TransactionTime >= @CountTime", new { ItemID = model.PhysicalInventoryEntry.ItemId, CountTime = model.CountTime });
+            IList<TransactionEntryModel> transactions = MainFactory.Instance.StoreEntityFramework.TransactionEntryService.FindBy<TransactionEntryModel>("ItemID = @ItemID AND TransactionTime >= @CountTime", new { ItemID = model.PhysicalInventoryEntry.ItemId, CountTime = model.CountTime });
 
-            IList<InventoryTransferLogModel> transfers = ((BaseService)MainFactory.Instance.StoreEntityFramework.InventoryTransferLogService).FindBy<InventoryTransferLogModel>("ItemID = @ItemID AND DateTransferred >= @CountTime", new { ItemID = model.PhysicalInventoryEntry.ItemId, CountTime = model.CountTime });
+            IList<InventoryTransferLogModel> transfers = MainFactory.Instance.StoreEntityFramework.InventoryTransferLogService.FindBy<InventoryTransferLogModel>("ItemID = @ItemID AND DateTransferred >= @CountTime", new { ItemID = model.PhysicalInventoryEntry.ItemId, CountTime = model.CountTime });
 
             model.PhysicalInventoryEntry.QuantitySold = 0;
             model.PhysicalInventoryEntry.QuantityToOffline = 0;
@@ -2060,9 +2059,9 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void RefereshCachedItem()
         {
-            if (((ICacheableFactory)ItemFactory.Instance).LatestTimeStamp > this.latestTimeStamp)
+            if (ItemFactory.Instance.LatestTimeStamp > this.latestTimeStamp)
             {
-                foreach (IItemDisplayModel updatedCacheModel in ((ICacheableFactory<IItemDisplayModel>)ItemFactory.Instance).UpdatedCachedModels)
+                foreach (IItemDisplayModel updatedCacheModel in ItemFactory.Instance.UpdatedCachedModels)
                 {
                     PhysicalInventoryCountModel physicalInventoryCountModel = this.PhysicalInventoryCountCollection.FirstOrDefault(x => x.Item.Id == updatedCacheModel.Item.Id);
                     if (physicalInventoryCountModel != null)
@@ -2077,7 +2076,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                     }
                 }
 
-                this.latestTimeStamp = ((ICacheableFactory)ItemFactory.Instance).LatestTimeStamp;
+                this.latestTimeStamp = ItemFactory.Instance.LatestTimeStamp;
             }
         }
 
@@ -2087,11 +2086,11 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// <returns>The updates.</returns>
         private bool IsUpdatedCacheAccepted()
         {
-            if (((ICacheableFactory)ItemFactory.Instance).LatestTimeStamp > this.latestTimeStamp)
+            if (ItemFactory.Instance.LatestTimeStamp > this.latestTimeStamp)
             {
                 if (MessageBox.Show(UXResources.UpdateCountedQuantityMessage, UXResources.StoreManagerDialogCaption, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    this.latestTimeStamp = ((ICacheableFactory)ItemFactory.Instance).LatestTimeStamp;
+                    this.latestTimeStamp = ItemFactory.Instance.LatestTimeStamp;
                 }
                 else
                 {

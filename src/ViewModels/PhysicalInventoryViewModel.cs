@@ -173,7 +173,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 if (this.newCommand == null)
                 {
-                    this.newCommand = new RelayCommand((Action<object>)this.ExecuteNewCommand, this.CanExecuteNew);
+                    this.newCommand = new RelayCommand(this.ExecuteNewCommand, this.CanExecuteNew);
                 }
 
                 return this.newCommand;
@@ -186,7 +186,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 if (this.editCommand == null)
                 {
-                    this.editCommand = new RelayCommand((Action<object>)this.ExecuteEditCommand, this.CanExecuteEdit);
+                    this.editCommand = new RelayCommand(this.ExecuteEditCommand, this.CanExecuteEdit);
                 }
 
                 return this.editCommand;

@@ -58,7 +58,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 if (this.closeCommand == null)
                 {
-                    this.closeCommand = new RelayCommand((Action<object>)this.ExecuteCloseCommand);
+                    this.closeCommand = new RelayCommand(this.ExecuteCloseCommand);
                 }
 
                 return this.closeCommand;

@@ -111,7 +111,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.Item
         #region Protected method
         public override void PopulateAllEntity()
         {
-            ((ICacheableFactory)ItemFactory.Instance).ForceUpdateCached();
+            ItemFactory.Instance.ForceUpdateCached();
             base.PopulateAllEntity();
             ExecuteSearchCommand(null);
         }

@@ -347,8 +347,8 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
     #region Override methods
     private void PopulateAllEntity()
     {
-      ((ICacheableFactory)ItemFactory.Instance).ForceUpdateCached();
-      ((ICacheableFactory)AliasFactory.Instance).ForceUpdateCached();
+      ItemFactory.Instance.ForceUpdateCached();
+      AliasFactory.Instance.ForceUpdateCached();
       this.canImportItemList = new List<ItemModel>();
       this.SelectedFileType = new KeyValuePair<ImportFileType, string>(ImportFileType.TabDelimited, "Tab delimited");
       this.SelectedItemsUpdateMethod = new KeyValuePair<ItemsUpdateMethod, string>(ItemsUpdateMethod.UpdateMatchingItemsOnly, "Update matching items only");

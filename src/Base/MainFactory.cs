@@ -10,6 +10,7 @@ using MELDADEX.PhysicalInventory.Core.Shared;
 using MELDADEX.Store.Core.EntityFramework;
 using MELDADEX.Store.Core.EntityFramework.Enums;
 using MELDADEX.Store.Core.EntityFramework.Models;
+using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
 
 namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
 {
@@ -107,12 +108,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
             }
 
             return Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(
-                                @"
-                            SELECT Item.* FROM Item 
-                            LEFT OUTER JOIN Alias
-                            ON Item.ID = Alias.ItemID
-                            WHERE Item.ItemLookupCode = @ItemLookupCode
-                            OR Alias.Alias = @Alias",
+                                PhysicalInventoryCommandText.GetItemByLookupCodeOrAlias,
                                 new { @ItemLookupCode = searchCriteria, @Alias = searchCriteria }
                                 ).OrderBy(x => x.ItemLookupCode).ToList();
         }

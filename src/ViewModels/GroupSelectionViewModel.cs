@@ -10,6 +10,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
     using SelneRia.POS.Core.Shared.Commands;
     using MELDADEX.Store.PhysicalInventoryWpfDemo.Base;
     using MELDADEX.Store.PhysicalInventoryWpfDemo.Enums;
+    using MELDADEX.Store.PhysicalInventoryWpfDemo.DataAccess.Constants;
     using Models;
 
     public class GroupSelectionViewModel : Base.BaseViewModel<KeyValuePair<GroupSelectionOption, string>>
@@ -196,11 +197,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 if (DepartmentExtendedModelCollection.Count == 0)
                 {
                     DepartmentExtendedModelCollection = new ObservableCollection<DepartmentExtendedModel>(MainFactory.Instance.StoreEntityFramework.DepartmentService
-                        .QueryBy<DepartmentModel>(@"
-                            SELECT 0 AS ID1, 0 AS ID, '<Not Assign>' AS Name
-                            UNION
-                            SELECT 0 AS ID1, ID AS Expr1, Name
-                            FROM Department", CommandType.Text)
+                        .QueryBy<DepartmentModel>(PhysicalInventoryCommandText.GetAllDepartmentsForGroupSelection, CommandType.Text)
                         .ToList()
                         .ConvertAll(x => new DepartmentExtendedModel(x))
                         .OrderBy(d => d.DepartmentModel.Name));
@@ -214,14 +211,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 if (CategoryExtendedModelCollection.Count == 0)
                 {
                     CategoryExtendedModelCollection = new ObservableCollection<CategoryExtendedModel>(MainFactory.Instance.StoreEntityFramework.CategoryService
-                            .QueryBy<CategoryModel>(@"
-                            SELECT 0 AS ID1, 0 AS ID, '<Not Assign>' AS Name
-                            FROM Category 
-                            LEFT OUTER JOIN Department ON Category.DepartmentID = Department.ID
-                            UNION
-                            SELECT 0 AS ID1, Category_1.ID AS Expr1, Department_1.Name + ' - ' + Category_1.Name AS Name
-                            FROM Category AS Category_1 
-                            LEFT OUTER JOIN Department AS Department_1 ON Category_1.DepartmentID = Department_1.ID", CommandType.Text)
+                            .QueryBy<CategoryModel>(PhysicalInventoryCommandText.GetAllCategoriesForGroupSelection, CommandType.Text)
                             .ToList()
                             .ConvertAll(x => new CategoryExtendedModel(x)).OrderBy(c => c.CategoryModel.Name));
                 }
@@ -232,12 +222,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             if (SupplierExtendedModelCollection.Count == 0)
             {
                 SupplierExtendedModelCollection = new ObservableCollection<SupplierExtendedModel>(MainFactory.Instance.StoreEntityFramework.SupplierService
-                        .QueryBy<SupplierModel>(@"
-                            SELECT 0 AS ID1, 0 AS ID, '<Not Assign>' AS SupplierName
-                            FROM Supplier
-                            UNION
-                            SELECT 0 AS ID1, ID AS Expr1, SupplierName AS Name
-                            FROM Supplier AS Supplier_1", CommandType.Text)
+                        .QueryBy<SupplierModel>(PhysicalInventoryCommandText.GetAllSuppliersForGroupSelection, CommandType.Text)
                         .ToList()
                         .ConvertAll(x => new SupplierExtendedModel(x)).OrderBy(s => s.SupplierModel.SupplierName));
             }

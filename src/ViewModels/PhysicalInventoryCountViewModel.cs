@@ -1121,13 +1121,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                         .Where(x => x.IsChecked).Each(x => filterString += "," + x.SupplierModel.Id);
 
                     sqlCommandString =
-                        @"
-                            SELECT Item.* 
-                            FROM Item 
-                                LEFT OUTER JOIN SupplierList 
-                                ON Item.ID = SupplierList.ItemID 
-                            WHERE Item.ItemType <> 7 
-                            AND Item.SupplierID IN ({0}) ORDER BY Item.ID";
+                        PhysicalInventoryCommandText.GetItemsFromSelectedPrimarySuppliers;
                     break;
             }
 
@@ -1141,7 +1135,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void PopulateAllPhysicalInventoryCountsForManualEntry()
         {
-            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>("SELECT * FROM Item WHERE ID = 0", CommandType.Text);
+            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(PhysicalInventoryCommandText.InitializeTempTable, CommandType.Text);
         }
 
         /// <summary>
@@ -1174,7 +1168,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         /// </summary>
         private void PopulateAllPhysicalInventoryCountsForSpecifiedDate()
         {
-            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>("SELECT * FROM Item WHERE Item.ItemType <> 7 AND (LastCounted < @LastCounted OR LastCounted IS NULL)", new { LastCounted = this.createPhysicalInventoryCountViewModel.LastCountedSelectedDate });
+            this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(PhysicalInventoryCommandText.SelectLastCount, new { LastCounted = this.createPhysicalInventoryCountViewModel.LastCountedSelectedDate });
         }
 
         /// <summary>

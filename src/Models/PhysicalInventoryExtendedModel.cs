@@ -92,8 +92,8 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models
         {
             switch (statusNumber)
             {
-                case 0: StatusText = "Open"; break;
-                case 1: StatusText = "Calculated"; break;
+                case (int)PhysicalInventoryStatus.Open: StatusText = "Open"; break;
+                case (int)PhysicalInventoryStatus.Calculated: StatusText = "Calculated"; break;
                 default: StatusText = "Closed"; break;
             }
         }

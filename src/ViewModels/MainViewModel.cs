@@ -4,6 +4,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
     using System.ComponentModel;
     using System.Windows;
     using SelneRia.POS.Core.Shared.BaseClasses;
+    using Enums;
     using Ribbon;
 
     public class MainViewModel : BaseViewModel, IMainViewModel
@@ -114,13 +115,13 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             if (SheetTabViewModel.SelectedTabItem != null && SheetTabViewModel.TabItemCollection.IndexOf(SheetTabViewModel.SelectedTabItem) != 0)
             {
                 RibbonToolbarMenuViewModel.IsCalculated = ((PhysicalInventoryCountViewModel)SheetTabViewModel.SelectedTabItem).IsCalculated;
-                RibbonToolbarMenuViewModel.SelectedTabIndex = RibbonToolbarMenuViewModel.IsCalculated ? 2 : 1;
+                RibbonToolbarMenuViewModel.SelectedTabIndex = RibbonToolbarMenuViewModel.IsCalculated ? (int)TabEnum.Calculated : (int)TabEnum.Counted;
                 RibbonToolbarMenuViewModel.PhysicalInventoryCountViewModel =
                     (PhysicalInventoryCountViewModel)SheetTabViewModel.SelectedTabItem;
             }
             else if (SheetTabViewModel.SelectedTabItem != null)
             {
-                RibbonToolbarMenuViewModel.SelectedTabIndex = 0;
+                RibbonToolbarMenuViewModel.SelectedTabIndex = (int)TabEnum.Home;
                 RibbonToolbarMenuViewModel.IsCalculated = false;
                 RibbonToolbarMenuViewModel.IsCounted = false;
             }

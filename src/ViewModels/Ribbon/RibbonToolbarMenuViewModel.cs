@@ -90,14 +90,14 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.Ribbon
 
             if (this.SheetTabViewModel.TabItemCollection.IndexOf(this.SheetTabViewModel.SelectedTabItem) == 0)
             {
-                SelectedTabIndex = 0;
+                SelectedTabIndex = (int)TabEnum.Home;
                 IsCalculated = false;
                 IsCounted = false;
             }
             else
             {
                 IsCalculated = ((PhysicalInventoryCountViewModel)this.SheetTabViewModel.SelectedTabItem).IsCalculated;
-                SelectedTabIndex = IsCalculated ? 2 : 1;
+                SelectedTabIndex = IsCalculated ? (int)TabEnum.Calculated : (int)TabEnum.Counted;
             }
         }
 

@@ -84,7 +84,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo
             try
             {
                 var currentLocation = Assembly.GetEntryAssembly().Location;
-                var extensionFolder = currentLocation.Substring(0, currentLocation.LastIndexOf('\\')); ;
+                var extensionFolder = currentLocation.Substring(0, currentLocation.LastIndexOf('\\'));
                 var extensionPath = Path.Combine(extensionFolder, @"Extensions\MELDADEX.Central.PhysicalInventory.Extension");
                 extensionPath = Directory.Exists(extensionPath) ? extensionPath : Path.GetFullPath(Path.Combine(extensionFolder, @"..\Extensions\MELDADEX.Central.PhysicalInventory.Extension"));
                 if (Directory.Exists(extensionPath))

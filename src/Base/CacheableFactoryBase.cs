@@ -34,8 +34,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
         {
             get
             {
-                var itemList = DataCachedManager.GetCachedModels<Tmodel>();
-                return itemList;
+                return DataCachedManager.GetCachedModels<Tmodel>();
             }
         }
 
@@ -165,8 +164,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Base
 
         protected override Tinterface OnGetByID(object id)
         {
-            var model = DataCachedManager.GetCachedModel<Tmodel>(id);
-            return model;
+            return DataCachedManager.GetCachedModel<Tmodel>(id);
         }
 
         protected override IEnumerable<Tinterface> OnGetAll()

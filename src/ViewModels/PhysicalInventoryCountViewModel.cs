@@ -1154,10 +1154,8 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                     filterCondition.BuildFilterCommand(ref criteriaCommandBuilder, ref parameterCommandBuilder, ref parameterCollection, ref generatedGroup, ref numberOfOpenParenthesis, "Item", false);
                 }
 
-                string criteriaStatementQueryFilter =
-                    PhysicalInventoryCommandText.SelectedAllItems;
                 generatedGroup.Clear();
-                string sqlCommandString = string.Format(criteriaStatementQueryFilter, parameterCommandBuilder, criteriaCommandBuilder);
+                string sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, parameterCommandBuilder, criteriaCommandBuilder);
                 sqlCommandString.Trim();
                 this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[]);
             }

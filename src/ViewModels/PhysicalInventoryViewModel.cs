@@ -436,7 +436,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         {
             if (this.MainViewModel != null && this.MainViewModel.SheetTabViewModel != null)
             {
-                this.MainViewModel.SheetTabViewModel.TabItemCollection = new ObservableCollection<BaseViewModel>() { this.MainViewModel.SheetTabViewModel.TabItemCollection[0] }; ;
+                this.MainViewModel.SheetTabViewModel.TabItemCollection = new ObservableCollection<BaseViewModel>() { this.MainViewModel.SheetTabViewModel.TabItemCollection[0] };
             }
         }
 

@@ -105,7 +105,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models.Table
                     joinCommand.AppendFormat(" ");
 
                     var leftOuterJoin = (!Column.Table.Equals(Column.Param)) ?
-                        string.Format(string.Format("LEFT OUTER JOIN {0} ON {1}.{2}ID = {3}.ID", Column.Param, table, Column.Param, Column.Param)) :
+                        string.Format("LEFT OUTER JOIN {0} ON {1}.{2}ID = {3}.ID", Column.Param, table, Column.Param, Column.Param) :
                         string.Format("LEFT OUTER JOIN {0} ON {1}.ID = {2}.{3}ID", Column.Param, table, Column.Param, table);
 
                     if (!leftOuterJoinList.Contains(leftOuterJoin) && !string.IsNullOrEmpty(leftOuterJoin))
@@ -145,7 +145,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Models.Table
                     case FilterComparisionOperator.Between:
                         var parm2 = "@f" + (++paramNumber);
 
-                        filterCommand.AppendFormat(String.Format(" {0} {1} {2}", parm, FilterCommon.Logic(FilterLogicOperator.AND), parm2));
+                        filterCommand.AppendFormat(" {0} {1} {2}", parm, FilterCommon.Logic(FilterLogicOperator.AND), parm2);
 
                         sqlParams.Add(new System.Data.SqlClient.SqlParameter(parm2, SecondValue));
                         break;

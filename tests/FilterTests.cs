@@ -124,16 +124,16 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
                 condition(filter);
             }
 
-            StringBuilder criteriaCommandBuilder = new StringBuilder(), parameterCommandBuilder = new StringBuilder();
+            StringBuilder criteriaCommandBuilder = new StringBuilder(), joinCommandBuilder = new StringBuilder();
             var parameterCollection = new ArrayList();
-            IList<string> generatedGroup = new List<string>();
-            var numberOfOpenParenthesis = 0;
+            IList<string> leftOuterJoinList = new List<string>();
+            var paramNumber = 0;
             foreach (var filterCondition in filter.FilterCollection)
             {
-                filterCondition.BuildFilterCommand(ref criteriaCommandBuilder, ref parameterCommandBuilder, ref parameterCollection, ref generatedGroup, ref numberOfOpenParenthesis, "Item", false);
+                filterCondition.BuildFilterCommand(ref criteriaCommandBuilder, ref joinCommandBuilder, ref parameterCollection, ref leftOuterJoinList, ref paramNumber, "Item", false);
             }
 
-            var sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, parameterCommandBuilder, criteriaCommandBuilder);
+            var sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, joinCommandBuilder, criteriaCommandBuilder);
             return MainFactory.Instance.StoreEntityFramework.ItemService
                 .QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[])
                 .Select(x => x.ItemLookupCode).OrderBy(x => x).ToArray();

@@ -360,14 +360,14 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             }
 
 
-            var physicalInventoryViewModel = new PhysicalInventoryCountViewModel(this.physicalInventoryViewModel, GroupSelectionViewModel, this);
-            var physicalInventoryCountView = new PhysicalInventoryCountView { DataContext = physicalInventoryViewModel };
+            var physicalInventoryCountViewModel = new PhysicalInventoryCountViewModel(this.physicalInventoryViewModel, GroupSelectionViewModel, this);
+            var physicalInventoryCountView = new PhysicalInventoryCountView { DataContext = physicalInventoryCountViewModel };
             ExecuteCancelCommand();
             if (mainViewModel != null)
             {
-                mainViewModel.SheetTabViewModel.TabItemCollection.Add(physicalInventoryViewModel);
-                mainViewModel.SheetTabViewModel.SelectedTabItem= physicalInventoryViewModel;
-                mainViewModel.RibbonToolbarMenuViewModel.PhysicalInventoryCountViewModel = physicalInventoryViewModel;
+                mainViewModel.SheetTabViewModel.TabItemCollection.Add(physicalInventoryCountViewModel);
+                mainViewModel.SheetTabViewModel.SelectedTabItem= physicalInventoryCountViewModel;
+                mainViewModel.RibbonToolbarMenuViewModel.PhysicalInventoryCountViewModel = physicalInventoryCountViewModel;
             }
 
 

@@ -848,9 +848,9 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             }
         }
 
-        private string GetDsipalyTextOf(FilterComparisionOperator index)
+        private string GetDsipalyTextOf(FilterComparisionOperator comparisionOperator)
         {
-            switch (index)
+            switch (comparisionOperator)
             {
                 case FilterComparisionOperator.Equals:
                     return "=";

@@ -1145,17 +1145,17 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
         {
             if (this.createPhysicalInventoryCountViewModel.FilterSpecificationViewModel.FilterViewModel != null)
             {
-                StringBuilder criteriaCommandBuilder = new StringBuilder(), parameterCommandBuilder = new StringBuilder();
+                StringBuilder criteriaCommandBuilder = new StringBuilder(), joinCommandBuilder = new StringBuilder();
                 ArrayList parameterCollection = new ArrayList();
-                IList<string> generatedGroup = new List<string>();
-                int numberOfOpenParenthesis = 0;
+                IList<string> leftOuterJoinList = new List<string>();
+                int paramNumber = 0;
                 foreach (var filterCondition in this.createPhysicalInventoryCountViewModel.FilterSpecificationViewModel.FilterViewModel.FilterCollection)
                 {
-                    filterCondition.BuildFilterCommand(ref criteriaCommandBuilder, ref parameterCommandBuilder, ref parameterCollection, ref generatedGroup, ref numberOfOpenParenthesis, "Item", false);
+                    filterCondition.BuildFilterCommand(ref criteriaCommandBuilder, ref joinCommandBuilder, ref parameterCollection, ref leftOuterJoinList, ref paramNumber, "Item", false);
                 }
 
-                generatedGroup.Clear();
-                string sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, parameterCommandBuilder, criteriaCommandBuilder);
+                leftOuterJoinList.Clear();
+                string sqlCommandString = string.Format(PhysicalInventoryCommandText.SelectedAllItems, joinCommandBuilder, criteriaCommandBuilder);
                 sqlCommandString.Trim();
                 this.queryResultItemList = MainFactory.Instance.StoreEntityFramework.ItemService.QueryBy<ItemModel>(sqlCommandString, CommandType.Text, parameterCollection.ToArray(typeof(SqlParameter)) as SqlParameter[]);
             }

@@ -383,9 +383,9 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 }
 
                 PhysicalInventoryEntryModel physicalInventoryEntrytobemerged;
-                foreach (var physicalInventoryViewModel in SelectedItems)
+                foreach (var selectedPhysicalInventory in SelectedItems)
                 {
-                    foreach (var physicalInventoryEntry in physicalInventoryViewModel.PhysicalInventoryModel.PhysicalInventoryEntries)
+                    foreach (var physicalInventoryEntry in selectedPhysicalInventory.PhysicalInventoryModel.PhysicalInventoryEntries)
                     {
                         physicalInventoryEntrytobemerged = physicalInventoryEntryList.FirstOrDefault(x => x.ItemId == physicalInventoryEntry.ItemId);
                         if (physicalInventoryEntrytobemerged != null)

@@ -1626,7 +1626,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
 
                     as400Extension.RaiseEvent_OnItemQuantitySavedAfter(itemQuantity, properties, this.storeId);
 
-                    Task.Delay(50);
+                    Task.Delay(50).Wait();
                     var physicalInventoryCount = this.PhysicalInventoryCountCollection.FirstOrDefault(x => x.PhysicalInventoryEntry.ItemId == calculateModel.ItemId);
                     if (physicalInventoryCount != null)
                     {
@@ -1755,7 +1755,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
             {
                 var physicalInventoryCountModel = element.FirstOrDefault(ic => !ic.CountTime.HasValue || ic.CountTime >= element.Max(x => x.CountTime));
 
-                foreach (PhysicalInventoryCountModel model in element)
+                foreach (PhysicalInventoryCountModel model in element.Take(1))
                 {
                     var Id = model != null ? physicalInventoryCountModel.Item.Id : 0;
                     var Description = model != null ? physicalInventoryCountModel.Item.Description : string.Empty;

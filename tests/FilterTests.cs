@@ -53,17 +53,20 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Tests
             Assert.Equal(new[] { "Department", "OR NOT Quantity", "AND Item Lookup Code" }, filter.FilterCollection.Select(x => x.Name));
 
             filter.MoveUpCommand.Execute(null);
+            Assert.Equal(new[] { "Department", "AND Item Lookup Code", "OR NOT Quantity" }, filter.FilterCollection.Select(x => x.Name));
+            Assert.Same(filter.FilterCollection[1], filter.SelectedFilter);
+            filter.MoveDownCommand.Execute(null);
+            Assert.Equal("AND Item Lookup Code", filter.FilterCollection[2].Name);
+            Assert.Same(filter.FilterCollection[2], filter.SelectedFilter);
+
+            filter.RemoveCommand.Execute(null);
+            Assert.Equal(2, filter.FilterCollection.Count);
             Assert.Same(filter.FilterCollection[1], filter.SelectedFilter);
             Assert.Equal(5d, filter.FirstFilterNumber);
             filter.FirstFilterNumber = 6;
             filter.ChangeCommand.Execute(null);
             Assert.Equal(6d, filter.FilterCollection[1].FirstValue);
             Assert.Equal("OR NOT Quantity", filter.FilterCollection[1].Name);
-
-            filter.MoveDownCommand.Execute(null);
-            filter.RemoveCommand.Execute(null);
-            Assert.Equal(2, filter.FilterCollection.Count);
-            Assert.Same(filter.FilterCollection[1], filter.SelectedFilter);
 
             filter.OkCommand.Execute(null);
             Assert.Equal(new[] { "Department = Produce OR NOT Quantity > 6" }, specification.FilterSpecificationCollection);

@@ -986,6 +986,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 return;
             }
 
+            FilterCollection.Move(currentIndex, index);
             SelectedFilter = FilterCollection[index];
         }
 
@@ -998,6 +999,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels
                 return;
             }
 
+            FilterCollection.Move(currentIndex, index);
             SelectedFilter = FilterCollection[index];
         }
 

@@ -399,7 +399,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
       string[] fileText;
       using (var fileStream = new System.IO.StreamReader(this.ImportFile))
       {
-        fileText = fileStream.ReadToEnd().Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+        fileText = fileStream.ReadToEnd().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
       }
       char delimiter = ' ';
       var status = ImportFileDataEntryStatus.HaveError;
@@ -448,7 +448,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.ViewModels.PhysicalInventory
           CountTime = countTime,
           Quantity = qty,
           Status = status,
-          StatusImage = this.entriesToUpdateImage
+          StatusImage = status == ImportFileDataEntryStatus.HaveError ? this.entriesWithErrorsImage : this.entriesToUpdateImage
         });
       }
 

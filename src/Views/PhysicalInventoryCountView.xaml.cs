@@ -120,7 +120,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views
             var dots = tb.Text.Where(x => x == '.').ToList();
             if (dots.Count > 1)
             {
-                var caret = tb.Text.IndexOf(dots.Last());
+                var caret = tb.Text.LastIndexOf(dots.Last());
                 tb.Text = tb.Text.Remove(caret, 1);
                 tb.CaretIndex = tb.Text.Length;
             }
@@ -209,7 +209,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.Views
 
             if (controlType == typeof(RadDateTimePicker))
             {
-                control = currentRow.Cells[6];
+                currentCell = currentRow.Cells[6];
             }
 
             if (currentCell == null)

@@ -157,7 +157,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo
 
             foreach (var file in allfiles)
             {
-                if (!IgnoredAssembly.Any(o => file.Contains(o)))
+                if (!IgnoredAssembly.Any(o => Path.GetFileName(file).Contains(o)))
                 {
                     finalLst.Add(file);
                 }

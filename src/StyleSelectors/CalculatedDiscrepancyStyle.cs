@@ -25,7 +25,7 @@ namespace MELDADEX.Store.PhysicalInventoryWpfDemo.StyleSelectors
                 }
             }
 
-            return null;
+            return DefaultDiscrepancyStyle;
         }
     }
 }
